@@ -15,7 +15,7 @@ namespace Common
             try
             {
 
-                string url = string.Format("{0}{1}", PublicConfig.HttpProt, cid);
+                string url = string.Format(PublicConfig.DanmuXmlUrl, PublicConfig.HttpProt, cid);
                 text = NewC.GET_HTTP(url, "", false);
                 System.IO.File.WriteAllText(saveFilePath, text, System.Text.Encoding.UTF8);
 

@@ -39,7 +39,6 @@ namespace Common
                 {
                     Update();
                 }
-                ConfigurationManager.AppSettings["DefaultLanguage"] = "zh-cn";
                 // Falls back to the DefaultLanguage table when the current language is unknown or
                 // lacks the key; if that lookup also fails, the catch returns an empty string.
                 if (dicAll.ContainsKey(PublicConfig.Language) && dicAll[PublicConfig.Language].ContainsKey(Key))
@@ -50,7 +49,7 @@ namespace Common
                 }
                 else
                 {
-                    msg = dicAll[ConfigurationManager.AppSettings["DefaultLanguage"]][Key].Replace("\\n", Environment.NewLine);
+                    msg = dicAll[ConfigurationManager.AppSettings["DefaultLanguage"] ?? "zh-cn"][Key].Replace("\\n", Environment.NewLine);
                 }
             }
             catch

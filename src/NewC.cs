@@ -91,7 +91,7 @@ namespace Common
             var request = new RestRequest(Method.GET);
             //优化明文数据写入到header头里面
             request.AddHeader("Accept-Encoding", "gzip,deflate,sdch");
-            request.AddHeader("Host", uri.Scheme + "://" + uri.Host);
+            request.AddHeader("Host", uri.Authority);
             string[] array = cookie.Split(';');
             foreach (var c in array)
             {
@@ -232,7 +232,7 @@ namespace Common
             try
             {
                 FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(FilePath);
-                string str = fvi.FileMajorPart + "." + fvi.FileMinorPart;
+                string str = fvi.FileMajorPart + "" + fvi.FileMinorPart;
 
                 return Convert.ToInt32(str);
             }
@@ -412,8 +412,9 @@ namespace Common
             foreach (Match ma in mc)
             {
 
-                buf[0] = byte.Parse(ma.Groups[2].Value, System.Globalization.NumberStyles.HexNumber);
-                buf[1] = byte.Parse(ma.Groups[1].Value, System.Globalization.NumberStyles.HexNumber);
+                int code = int.Parse(ma.Groups[1].Value);
+                buf[0] = (byte)(code & 0xFF);
+                buf[1] = (byte)(code >> 8);
                 str = str.Replace(ma.ToString(), Encoding.Unicode.GetString(buf));
             }
             return str.Replace("&#65533;", string.Empty);

@@ -125,6 +125,11 @@ namespace Common
         public static string DownloadUrlStart = "http://";
 
         /// <summary>
+        /// 弹幕XML地址，{0}为HttpProt，{1}为cid
+        /// </summary>
+        public static string DanmuXmlUrl = "{0}comment." + "example/{1}.xml";
+
+        /// <summary>
         /// 更新信息TXT路径
         /// </summary>
         public static readonly string AutoUpInfo = "downloads." + "example/info_auto" + "?t=" + RandomMinute;
@@ -512,6 +517,16 @@ namespace Common
         /// HTTP请求UA
         /// </summary>
         public static string HTTP_UserAgent = LookupString(30212) + RandomNumber(70, 85) + LookupString(30392) + RandomNumber(4000, 5000) + LookupString(26600) + RandomNumber(0, 120) + LookupString(30402);
+
+        /// <summary>
+        /// HTTP请求Host
+        /// </summary>
+        public static string HTTP_Header_Host = "www." + "example";
+
+        /// <summary>
+        /// 3DES默认密钥
+        /// </summary>
+        public static string DesKey = "YOUR_DES_KEY_HERE";
 
         /// <summary>
         /// 手机端请求UA

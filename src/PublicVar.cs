@@ -41,6 +41,11 @@ namespace Common
 
         public static Dictionary<string, string> Histroy;
 
+        /// <summary>
+        /// 历史记录键，{0}为类型，{1}为av号
+        /// </summary>
+        public static readonly string PasteKey = "{0}_av{1}";
+
         public static List<string> HistoryList;
 
         public static System.Random Random;

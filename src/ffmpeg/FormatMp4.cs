@@ -112,7 +112,7 @@ namespace Common.ffmpeg
                 try
                 {
                     string text = process.StandardError.ReadLine();
-                    MatchCollection matches = Regex.Matches(text.ToLower(), "Duration: (.*?), bitrate");
+                    MatchCollection matches = Regex.Matches(text.ToLower(), "duration: (.*?),");
                     if (matches.Count > 0)
                     {
                         allSeconds = FormatTimeToLong(matches[0].Groups[1].Value);
@@ -120,7 +120,7 @@ namespace Common.ffmpeg
                     matches = Regex.Matches(text.ToLower(), "time=(.*?) bitrate");
                     if (matches.Count > 0)
                     {
-                        long num = FormatTimeToLong(matches[0].Groups[2].Value);
+                        long num = FormatTimeToLong(matches[0].Groups[1].Value);
                         progress = (float)num / (float)allSeconds * 100f;
                         progressStr = string.Format("{0}  {1}  {2}", num, allSeconds, progress);
                         if (matches[0].ToString().Contains("befound"))

@@ -116,7 +116,7 @@ namespace Common.ffmpeg
             try
             {
                 process.StartInfo.FileName = ffmpegPath;
-                process.StartInfo.Arguments = "-i \"" + inFileName + "\" -c:a aac -c:v libx264 \"" + this.tmpVideoFilePath + "\"";
+                process.StartInfo.Arguments = (inputFilePaths.Count > 0 ? "-f concat -safe 0 " : "") + "-i \"" + inFileName + "\" -c:a aac -c:v libx264 \"" + this.tmpVideoFilePath + "\"";
                 process.StartInfo.UseShellExecute = false;
                 process.StartInfo.CreateNoWindow = true;
                 process.StartInfo.RedirectStandardError = true;

@@ -177,6 +177,7 @@ namespace Common.lang {
             { "DataTemplateSave_160",  "保存到数据文件模版"},
             { "ExplorerDriver_161",  "浏览器驱动程序"},
             { "Read_162",  "读取"},
+            { "50066",  "转换后的时长不足：源文件####秒，输出文件$$$$秒"},
         };
     }
 }

@@ -1,0 +1,9 @@
+namespace Mode
+{
+    /// <summary>
+    /// 广告
+    /// </summary>
+    public class Ad
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Mode
+{
+    /// <summary>
+    /// 用户信息
+    /// </summary>
+    public class BiliUserInfo
+    {
+    }
+}
