@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
@@ -11,20 +12,17 @@ namespace System.Runtime.CompilerServices
 namespace Common.Tests
 {
     /// <summary>
-    /// The test runner's domain base lacks the closing separator under Mono, which a program's
-    /// own domain always has; the library appends folder names to it, so it is closed here
-    /// before the library is first touched.
+    /// The tests run in the test host's own domain (a second domain's unload crashes Mono), so
+    /// its base is pointed at the folder of the tests, where the build puts Common\, before the
+    /// library is first touched, as a program's base is its own folder.
     /// </summary>
     internal static class TestEnvironment
     {
         [ModuleInitializer]
-        internal static void CloseBaseDirectory()
+        internal static void UseTestFolderAsBase()
         {
             var setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
-            if (!setup.ApplicationBase.EndsWith("/"))
-            {
-                setup.ApplicationBase += "/";
-            }
+            setup.ApplicationBase = Path.GetDirectoryName(typeof(TestEnvironment).Assembly.Location) + "/";
         }
     }
 }
