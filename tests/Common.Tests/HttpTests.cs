@@ -40,24 +40,24 @@ namespace Common.Tests
         public void DownFileRetriesUntilTheServerAnswers()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "f.bin");
+            int calls = 0;
             using (var server = new LoopbackServer(c =>
             {
-                if (c.Request.Url.AbsolutePath == "/fail-once" && c.Request.Headers["X-Seen"] == null && !File.Exists(path + ".seen"))
+                if (++calls <= 2)
                 {
-                    File.WriteAllText(path + ".seen", "");
                     c.Response.StatusCode = 500;
                     return;
                 }
                 LoopbackServer.Reply(c, "content");
             }))
             {
-                NewC.CheckDownloadDir(path);
-                NewC.DownFile(server.Url + "fail-once", path, 0);
+                NewC.DownFile(server.Url + "file", path, 0);
                 Assert.False(File.Exists(path));
 
-                NewC.DownFile(server.Url + "fail-once", path, 1);
+                NewC.DownFile(server.Url + "file", path, 1);
                 Assert.Equal("content", File.ReadAllText(path));
                 Assert.False(File.Exists(path + ".temp"));
+                Assert.Equal(3, calls);
             }
         }
 
