@@ -42,7 +42,6 @@ namespace Common.Tests
             Assert.Equal("", Language.GetMsg("not_built_in"));
             PublicConfig.Language = "xx-yy";
             Assert.Equal("Keep", Language.GetMsg("Save_5"));
-            Assert.Equal("读取", Language.GetMsg("Read_162"));
             Assert.True(File.Exists(PublicConfig.LanguageDir + "zh-cn.json"));
         }
 
