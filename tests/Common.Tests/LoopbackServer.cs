@@ -12,6 +12,7 @@ namespace Common.Tests
     internal sealed class LoopbackServer : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
+        private readonly Thread loop;
         public readonly string Url;
         public int Hits;
 
@@ -23,7 +24,7 @@ namespace Common.Tests
             probe.Stop();
             listener.Prefixes.Add(Url);
             listener.Start();
-            new Thread(() =>
+            loop = new Thread(() =>
             {
                 while (listener.IsListening)
                 {
@@ -36,7 +37,8 @@ namespace Common.Tests
                     }
                     catch { }
                 }
-            }) { IsBackground = true }.Start();
+            }) { IsBackground = true };
+            loop.Start();
         }
 
         public static void Reply(HttpListenerContext context, string text)
@@ -52,7 +54,9 @@ namespace Common.Tests
 
         public void Dispose()
         {
+            listener.Stop();
             listener.Close();
+            loop.Join();
         }
     }
 }
