@@ -997,7 +997,7 @@ namespace Common
         /// <returns></returns>
         public static bool IsWinXPSystem()
         {
-            return true;
+            return Environment.OSVersion.Version.Major < 6;
         }
         /// <summary>
         /// 将一个整数表示的秒数格式化为HH:mm:ss的格式字符串

@@ -165,7 +165,7 @@ namespace Common
                 // the next read fetches again.
                 if (ffmpegFileMD5 == string.Empty)
                 {
-                    ffmpegFileMD5 = NewC.GET_HTTP(FFMPEGFileMD5Url, "", false);
+                    ffmpegFileMD5 = NewC.GET_HTTP(HttpProt + FFMPEGFileMD5Url, "", false);
                 }
                 return ffmpegFileMD5;
             }
@@ -405,8 +405,8 @@ namespace Common
                     {
                         if (File.Exists(BilibiliCookieFilePath))
                         {
-                            // The getter returns the file text exactly as stored.
-                            bilibiliCookieCache = File.ReadAllText(BilibiliCookieFilePath, Encoding.UTF8);
+                            // The file holds the Encrypt_AES output, so the getter decrypts it.
+                            bilibiliCookieCache = Aes.Decrypt_AES(File.ReadAllText(BilibiliCookieFilePath, Encoding.UTF8));
                         }
                     }
                 }

@@ -79,7 +79,7 @@ namespace Common.ffmpeg
                 // otherwise block with no console attached.
                 process.StartInfo.Arguments = string.Concat(new string[]
                 {
-                    "-i ", fromFilePath, " -y ", tarFilePath, " -hide_banner"
+                    "-i \"", fromFilePath, "\" -y \"", tarFilePath, "\" -hide_banner"
                 });
                 process.StartInfo.UseShellExecute = false;
                 process.StartInfo.CreateNoWindow = true;
@@ -164,8 +164,7 @@ namespace Common.ffmpeg
         {
             time = "2021-09-01 " + time;
             DateTime date = Convert.ToDateTime(time);
-            long result = NewC.ConvertDateTimeInt(date.AddHours(8.0));
-            return result;
+            return (long)date.TimeOfDay.TotalSeconds;
         }
     }
 }

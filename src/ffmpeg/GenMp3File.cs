@@ -92,10 +92,9 @@ namespace Common.ffmpeg
                     // ReadLine returns null once stderr ends, so text.ToLower throws; the empty
                     // catch absorbs it and the loop keeps polling until isComplete is set.
                     string text = _process.StandardError.ReadLine();
-                    // The first timestamp-shaped token in a stderr line is taken as the source
-                    // duration; the "time=" match below is read as the current position, so
-                    // progress is position over this value.
-                    var matchs = Regex.Matches(text.ToLower(), @"([1-9]((:[0-9])|([0-9]+:))?[0-9]+:[0-9]{2}.[0-9]+)");
+                    // The "duration:" text is taken as the source duration; the "time=" match
+                    // below is read as the current position, so progress is position over this value.
+                    var matchs = Regex.Matches(text.ToLower(), "duration: (.*?),");
                     if (matchs.Count > 0)
                     {
                         _secondCount = tSecondCount(matchs[0].Groups[1].Value);
@@ -149,7 +148,7 @@ namespace Common.ffmpeg
                 _process.WaitForExit();
 
                 str = _process.StandardError.ReadToEnd();
-                matchs = Regex.Matches(str.ToLower(), @"([1-9]((:[0-9])|([0-9]+:))?[0-9]+:[0-9]{2}.[0-9]+)");
+                matchs = Regex.Matches(str.ToLower(), "duration: (.*?),");
                 if (matchs.Count == 0)
                     return 0;
                 return tSecondCount(matchs[0].Groups[1].Value);
@@ -172,12 +171,7 @@ namespace Common.ffmpeg
             str = "2018/12/12 " + str;
             DateTime dtBegin;
             dtBegin = Convert.ToDateTime(str);
-            // The added eight hours are passed to NewC.ConvertDateTimeInt along with the date;
-            // callers only compare or divide results, so any constant offset must be the same for
-            // every value.
-            var s = NewC.ConvertDateTimeInt(dtBegin.AddHours(8));
-
-            return s;
+            return (long)dtBegin.TimeOfDay.TotalSeconds;
         }
     }
 }

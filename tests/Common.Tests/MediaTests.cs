@@ -67,7 +67,7 @@ namespace Common.Tests
         [Fact]
         public void FormatMp4ConvertsInPlace()
         {
-            string path = Make("clip.mp4", Video + " -f flv");
+            string path = Make("clip one - av1 - P1.mp4", Video + " -f flv");
             Assert.Equal("flv", Probe(path).Format);
             var job = new FormatMp4(path);
             job.Start();

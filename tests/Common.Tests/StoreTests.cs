@@ -86,6 +86,10 @@ namespace Common.Tests
             string stored = File.ReadAllText(PublicConfig.BilibiliCookieFilePath, Encoding.UTF8);
             Assert.NotEqual("SESSDATA=abc", stored);
             Assert.Equal("SESSDATA=abc", Aes.Decrypt_AES(stored));
+            // An empty value empties the cache, so the next read decrypts what the file holds.
+            PublicConfig.BilibiliCookie = "";
+            File.WriteAllText(PublicConfig.BilibiliCookieFilePath, Aes.Encrypt_AES("SESSDATA=x"), Encoding.UTF8);
+            Assert.Equal("SESSDATA=x", PublicConfig.BilibiliCookie);
         }
 
         [Fact]
