@@ -17,7 +17,7 @@ namespace Common
         /// </summary>
         public ChineseCalendarException(string message, Exception innerException) : base(message, innerException) { }
         protected ChineseCalendarException(SerializationInfo serializationInfo,
-                                      StreamingContext streamingContext)
+                                      StreamingContext streamingContext) : base(serializationInfo, streamingContext)
         {
         }
     }

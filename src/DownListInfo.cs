@@ -15,10 +15,12 @@ namespace Common {
             get {
                 // An empty list rereads the file on every access, so a list emptied by Del is
                 // loaded again from disk.
-                if (list.Count == 0) {
-                    Read();
+                lock (lockobj) {
+                    if (list.Count == 0) {
+                        Read();
+                    }
+                    return list;
                 }
-                return list;
             }
         }
         //读取方法
@@ -51,8 +53,8 @@ namespace Common {
                 }else{
                     list.Add(Info);
                 }
+                Save();
             }
-            Save();
         }
         //清除方法
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -52,6 +52,7 @@ namespace Common
                 // Blocks the caller until the converter exits, so conversion has finished before
                 // DownloadXmlFile returns.
                 p.WaitForExit();
+                p.Close();
             }
             catch
             {

@@ -316,7 +316,8 @@ namespace Common
         /// <param name="Data"></param>
         public static void SetLog(int Av, double P, int Type, string Data)
         {
-            while (!PublicVar.IsExit)
+            // A log that still can't be written after three tries is dropped, so the caller goes on.
+            for (int tries = 0; tries < 3 && !PublicVar.IsExit; tries++)
             {
                 try
                 {
@@ -341,7 +342,8 @@ namespace Common
         /// <param name="filePath"></param>
         /// <param name="maxError">最大错误次数，超出此次数后将不再重试</param>
         /// <param name="errorSleepTime">发生错误后处理完成等待时间</param>
-        public static void DownFile(string url, string filePath, int maxError = 0, int errorSleepTime = 0)
+        /// <returns>是否下载成功</returns>
+        public static bool DownFile(string url, string filePath, int maxError = 0, int errorSleepTime = 0)
         {
             #region Exceptions
             int ErrorNum = 0;
@@ -361,8 +363,8 @@ namespace Common
                     httpReq.CookieContainer = new CookieContainer();
                     httpReq.ReadWriteTimeout = 120000;
                     using (var httpResp = (HttpWebResponse)httpReq.GetResponse())
+                    using (FileStream fs = new FileStream(filePath + ".temp", File.Exists(filePath + ".temp") ? FileMode.Truncate : FileMode.Create))
                     {
-                        FileStream fs = new FileStream(filePath + ".temp", File.Exists(filePath + ".temp") ? FileMode.Truncate : FileMode.Create);
                         Stream stream = httpResp.GetResponseStream();
                         byte[] buffer = new byte[10240];
                         if (stream != null)
@@ -384,7 +386,7 @@ namespace Common
                     }
                     File.Copy(filePath + ".temp", filePath, true);
                     File.Delete(filePath + ".temp");
-                    return;
+                    return true;
                 }
                 catch
                 {
@@ -392,6 +394,7 @@ namespace Common
                     Thread.Sleep(errorSleepTime);
                 }
             }
+            return false;
             #endregion
 
 
@@ -537,9 +540,9 @@ namespace Common
             {
                 return Encrypt(original, PublicConfig.DesKey);
             }
-            catch (Exception ex)
+            catch
             {
-                return ex.ToString();
+                return string.Empty;
             }
         }
         /// <summary>
@@ -578,9 +581,9 @@ namespace Common
                 byte[] encoded = Encrypt(byteData, Encoding.Default.GetBytes(key));
                 return Convert.ToBase64String(encoded);
             }
-            catch (Exception ex)
+            catch
             {
-                return ex.ToString();
+                return string.Empty;
             }
         }
 
@@ -670,7 +673,7 @@ namespace Common
             {
                 Name = Name.Substring(0, 50);
             }
-            if (dirPath != null && dirPath.Contains(Name))
+            if (Name == null || (dirPath != null && dirPath.Contains(Name)))
             {
                 Name = "";
             }
@@ -951,6 +954,12 @@ namespace Common
         }
 
         /// <summary>
+        /// 释放GetHbitmap得到的GDI位图句柄
+        /// </summary>
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
+        /// <summary>
         /// 把Bitmap图片转换成ImageSource格式
         /// </summary>
         /// <param name="bitmap">Bitmap格式图像</param>
@@ -960,6 +969,7 @@ namespace Common
             {
                 IntPtr hBitmap = bitmap.GetHbitmap();
                 ImageSource wpfBitmap = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                DeleteObject(hBitmap);
                 return wpfBitmap;
             }
             catch
@@ -979,6 +989,7 @@ namespace Common
             bitmap = Image.FromFile(filePath) as Bitmap;
             var hBitmap = bitmap.GetHbitmap();
             var wpfBitmap = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(hBitmap);
             bitmap.Dispose();
             if (delFile)
             {

@@ -436,9 +436,12 @@ namespace Common
         {
             get
             {
-                string Data = logData;
-                logData = "";
-                return Data;
+                lock (logDataLock)
+                {
+                    string Data = logData;
+                    logData = "";
+                    return Data;
+                }
             }
             set
             {
@@ -446,12 +449,15 @@ namespace Common
                 if (PublicConfig.ShowLog)
                 {
                     // Polls every 10 ms until a reader takes the previous line, so a writer blocks
-                    // for as long as nobody reads.
-                    while (logData != "")
+                    // for as long as nobody reads; the wait lets readers and other writers in.
+                    lock (logDataLock)
                     {
-                        System.Threading.Thread.Sleep(10);
+                        while (logData != "")
+                        {
+                            System.Threading.Monitor.Wait(logDataLock, 10);
+                        }
+                        logData = value;
                     }
-                    logData = value;
                 }
             }
         }
@@ -561,6 +567,7 @@ namespace Common
         public static bool AutoFlvToMp4 = true;
 
         private static string logData = "";
+        private static readonly object logDataLock = new object();
 
         /// <summary>
         /// 修复软件

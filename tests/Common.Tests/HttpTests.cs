@@ -3,6 +3,9 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Xunit;
 
 namespace Common.Tests
@@ -40,25 +43,35 @@ namespace Common.Tests
         public void DownFileRetriesUntilTheServerAnswers()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "f.bin");
+            // The first two answers break off inside the body, after the temporary file is opened.
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
             int calls = 0;
-            using (var server = new LoopbackServer(c =>
+            var serve = new Thread(() =>
             {
-                if (++calls <= 2)
+                while (calls < 3)
                 {
-                    c.Response.StatusCode = 500;
-                    return;
+                    using (var client = listener.AcceptSocket())
+                    {
+                        client.Receive(new byte[4096]);
+                        string rest = ++calls <= 2 ? "Transfer-Encoding: chunked\r\n\r\nA\r\n0123456789\r\nZZ\r\n" : "Content-Length: 7\r\n\r\ncontent";
+                        client.Send(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nConnection: close\r\n" + rest));
+                        client.Shutdown(SocketShutdown.Send);
+                        while (client.Receive(new byte[4096]) > 0) { }
+                    }
                 }
-                LoopbackServer.Reply(c, "content");
-            }))
-            {
-                NewC.DownFile(server.Url + "file", path, 0);
-                Assert.False(File.Exists(path));
+            }) { IsBackground = true };
+            serve.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/file";
 
-                NewC.DownFile(server.Url + "file", path, 1);
-                Assert.Equal("content", File.ReadAllText(path));
-                Assert.False(File.Exists(path + ".temp"));
-                Assert.Equal(3, calls);
-            }
+            NewC.DownFile(url, path, 0);
+            Assert.False(File.Exists(path));
+
+            NewC.DownFile(url, path, 1);
+            Assert.Equal("content", File.ReadAllText(path));
+            Assert.False(File.Exists(path + ".temp"));
+            Assert.True(serve.Join(5000));
+            listener.Stop();
         }
 
         [Fact]

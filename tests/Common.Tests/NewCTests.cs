@@ -82,6 +82,7 @@ namespace Common.Tests
 
             Assert.Equal("/d/2_Title - av5 - P2.mp4", NewC.GetFilePath(2, "Title", "123", 5, ".mp4", "/d/"));
             Assert.Equal("/d/Ti - Part - av5 - P2.flv", NewC.GetFilePath(2, "Ti?", "Part", 5, ".flv", "/d/"));
+            Assert.Equal("/d/Part - av5 - P2.mp4", NewC.GetFilePath(2, null, "Part", 5, ".mp4", "/d/"));
             Assert.Equal(PublicConfig.DownloadDir + new string('x', 50) + " - P - av5 - P1.mp4", NewC.GetFilePath(1, new string('x', 60), "P", 5, ".mp4"));
 
             var info = new BiliPInfo { Av = 5, P = 2, Cid = 7, Type = "FLV" };
@@ -124,6 +125,14 @@ namespace Common.Tests
             string text = File.ReadAllText(path);
             File.Delete(path);
             Assert.Matches("状态：first\\r?\\n.*状态：second$", text);
+
+            // A log that can't be written (here a folder stands at its path) is given up.
+            Directory.CreateDirectory(path);
+            var writer = new System.Threading.Thread(() => NewC.SetLog(7, 2.5, 1, "lost")) { IsBackground = true };
+            writer.Start();
+            bool returned = writer.Join(20000);
+            Directory.Delete(path);
+            Assert.True(returned);
         }
 
         [Fact]
