@@ -91,7 +91,12 @@ namespace Common.ffmpeg
                 thread.IsBackground = true;
                 thread.Start();
                 process.WaitForExit();
+                int exitCode = process.ExitCode;
                 process.Close();
+                if (exitCode != 0)
+                {
+                    throw new Exception("ffmpeg exit code " + exitCode);
+                }
                 // Runs after the process exits, so the backup is only touched once the converter
                 // no longer holds the files.
                 CheckResult();
@@ -102,6 +107,12 @@ namespace Common.ffmpeg
                 isComplete = true;
                 isError = true;
                 errStr = ex.Message;
+                // The original goes back under the caller's name, in place of any partial output.
+                if (File.Exists(fromFilePath))
+                {
+                    File.Delete(tarFilePath);
+                    File.Move(fromFilePath, tarFilePath);
+                }
             }
         }
 

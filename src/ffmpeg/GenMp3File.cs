@@ -60,7 +60,12 @@ namespace Common.ffmpeg
                 t.Start();
 
                 this._process.WaitForExit();
+                int exitCode = this._process.ExitCode;
                 this._process.Close();
+                if (exitCode != 0)
+                {
+                    throw new Exception("ffmpeg exit code " + exitCode);
+                }
 
                 tBeforeTime = 0;
                 if (getProgress(out tBeforeTime))
@@ -120,8 +125,8 @@ namespace Common.ffmpeg
 
         private bool getProgress(out long tBeforeTime)
         {
-            // The same Process object is restarted after Close; this probe runs the converter on
-            // the output file and reads its reported duration from stderr.
+            // This probe runs the converter on the output file in a Process of its own, since the
+            // reader thread still polls the first one, and reads its reported duration from stderr.
             tBeforeTime = getSecondCount();
             // With either duration unknown (zero), the check cannot be made and the conversion is
             // reported as successful.
@@ -139,15 +144,16 @@ namespace Common.ffmpeg
             MatchCollection matchs;
             try
             {
-                _process.StartInfo.FileName = _ffmpegFile; //转换工具的地址
-                _process.StartInfo.Arguments = " -i \"" + _saveFilePath + "\"";
-                _process.StartInfo.UseShellExecute = false; ////是否启动shell模式
-                _process.StartInfo.CreateNoWindow = true; //是否显示命令窗口
-                _process.StartInfo.RedirectStandardError = true; //命令提示是否经过
-                _process.Start(); //开始执行进程
-                _process.WaitForExit();
+                var probe = new Process();
+                probe.StartInfo.FileName = _ffmpegFile; //转换工具的地址
+                probe.StartInfo.Arguments = " -i \"" + _saveFilePath + "\"";
+                probe.StartInfo.UseShellExecute = false; ////是否启动shell模式
+                probe.StartInfo.CreateNoWindow = true; //是否显示命令窗口
+                probe.StartInfo.RedirectStandardError = true; //命令提示是否经过
+                probe.Start(); //开始执行进程
+                probe.WaitForExit();
 
-                str = _process.StandardError.ReadToEnd();
+                str = probe.StandardError.ReadToEnd();
                 matchs = Regex.Matches(str.ToLower(), "duration: (.*?),");
                 if (matchs.Count == 0)
                     return 0;

@@ -28,6 +28,7 @@ namespace Common.ffmpeg
         private readonly string ffmpegPath = PublicConfig.FFMPEGFilePath;
         private readonly long Length = 0;
         private readonly Process process = new Process();
+        private readonly object finishLock = new object();
         /// <summary>
         /// 视频转码
         /// </summary>
@@ -40,7 +41,7 @@ namespace Common.ffmpeg
             videoFilePath = _saveFilePath;
             // The temporary output keeps the target's extension, so the tool writes the same
             // container format.
-            tmpVideoFilePath = Path.GetDirectoryName(videoFilePath) + PublicConfig.Random + Path.GetExtension(videoFilePath);
+            tmpVideoFilePath = Path.Combine(Path.GetDirectoryName(videoFilePath), PublicConfig.Random + Path.GetExtension(videoFilePath));
         }
         /// <summary>
         /// 视频合并
@@ -50,7 +51,7 @@ namespace Common.ffmpeg
             videoAndAudio = _videoAndAudio;
             this.videoFilePath = _saveFilePath;
             this.inputFilePaths = _files;
-            this.tmpVideoFilePath = Path.GetDirectoryName(this.videoFilePath) + PublicConfig.Random + Path.GetExtension(this.videoFilePath);
+            this.tmpVideoFilePath = Path.Combine(Path.GetDirectoryName(this.videoFilePath), PublicConfig.Random + Path.GetExtension(this.videoFilePath));
             if (!_videoAndAudio)
             {
                 // For the join case, the input is a list file in the temporary directory rather
@@ -74,9 +75,9 @@ namespace Common.ffmpeg
             StringBuilder t = new StringBuilder();
             foreach (string item in o)
             {
-                // Each line reads file 'path'. A path containing a single quote would end the
-                // quoted value early.
-                t.Append("file \'" + item + "\'" + Environment.NewLine);
+                // Each line reads file 'path'. A single quote in the path is closed, escaped and
+                // reopened, as the list format asks.
+                t.Append("file \'" + item.Replace("'", "'\\''") + "\'" + Environment.NewLine);
             }
             return t.ToString();
         }
@@ -128,7 +129,13 @@ namespace Common.ffmpeg
                 };
                 tp.Start();
                 process.WaitForExit();
+                int exitCode = process.ExitCode;
                 process.Close();
+                // A failed run leaves the target and the sources as they were.
+                if (exitCode != 0)
+                {
+                    throw new Exception("ffmpeg exit code " + exitCode);
+                }
                 // The finished temporary file replaces the target and the sources are removed.
                 // This is skipped if a progress line already did it.
                 _DeleteTsFile();
@@ -174,12 +181,19 @@ namespace Common.ffmpeg
                     };
                     tp.Start();
                     process.WaitForExit();
+                    int exitCode = process.ExitCode;
                     process.Close();
                     //  是否成功
                     if (new FileInfo(tmpVideoFilePath).Length == 0 && ix < 5)
                     {
                         ix++;
                         continue;
+                    }
+                    // After the last try, a failed run or an empty file leaves the target and the
+                    // sources as they were.
+                    if (exitCode != 0 || new FileInfo(tmpVideoFilePath).Length == 0)
+                    {
+                        throw new IOException("ffmpeg left no usable output, exit code " + exitCode);
                     }
                     _DeleteTsFile();
                     break;
@@ -210,14 +224,15 @@ namespace Common.ffmpeg
                     bool b1 = matchCollection.Count == 0;
                     if(b1)
                     {
-                        // This runs only when the line has no progress match. The file step is run
-                        // here, and it stops further progress reading.
+                        // This runs only when the line has no progress match. The failure is
+                        // reported here, and it stops further progress reading and the file step.
                         matchCollection = Regex.Matches(s.ToLower(), @"failed to open file");
                         bool b2 = matchCollection.Count > 0;
                         if(b2)
                         {
                             //  访问被拒绝
-                            _DeleteTsFile();
+                            isComplete = isError = true;
+                            errStr = s;
                         }
                     }
                     if(matchCollection.Count > 0)
@@ -254,13 +269,17 @@ namespace Common.ffmpeg
         /// </summary>
         private void _DeleteTsFile()
         {
-            if (isComplete)
+            // The check and the set are taken together, so only one thread does the file work.
+            lock (finishLock)
             {
-                return;
+                if (isComplete)
+                {
+                    return;
+                }
+                // isComplete is set before any file work so later callers return at once and the
+                // progress loop stops reading.
+                isComplete = true;
             }
-            // isComplete is set before any file work so later callers return at once and the
-            // progress loop stops reading.
-            isComplete = true;
             // This retries every second and only ends once the replace and deletes succeed, so a
             // locked file keeps this thread here.
             while (true)

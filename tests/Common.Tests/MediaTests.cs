@@ -42,6 +42,16 @@ namespace Common.Tests
             return path;
         }
 
+        /// <summary>
+        /// A file that ffmpeg can't read, so the converter exits with an error.
+        /// </summary>
+        private string Broken(string name)
+        {
+            string path = Path.Combine(dir, name);
+            File.WriteAllText(path, "not media");
+            return path;
+        }
+
         private const string Video = "-f lavfi -i testsrc=duration=2:size=64x48:rate=10";
         private const string Audio = "-f lavfi -i sine=duration=2";
 
@@ -75,6 +85,14 @@ namespace Common.Tests
             Assert.False(job.isError, job.errStr);
             Assert.Contains("mp4", Probe(path).Format);
             Assert.False(File.Exists(path + ".bak"));
+
+            string broken = Broken("broken.flv");
+            var failed = new FormatMp4(broken);
+            failed.Start();
+            WaitFor(() => failed.isComplete);
+            Assert.True(failed.isError);
+            Assert.Equal("not media", File.ReadAllText(broken));
+            Assert.False(File.Exists(broken + ".bak"));
         }
 
         [Fact]
@@ -89,6 +107,11 @@ namespace Common.Tests
             Assert.Equal(100f, job.progress);
             Assert.Equal("mp3", Probe(mp3).Format);
             Assert.Equal("audio", Probe(mp3).Streams);
+
+            var failed = new GenMp3File(Broken("broken.mkv"), Path.Combine(dir, "out", "broken.mp3"));
+            failed.Start();
+            WaitFor(() => failed.isComplete);
+            Assert.True(failed.isError);
         }
 
         [Fact]
@@ -102,6 +125,13 @@ namespace Common.Tests
             Assert.False(job.isError, job.errStr);
             Assert.Contains("mp4", Probe(target).Format);
             Assert.True(File.Exists(source));
+
+            File.WriteAllText(target, "old");
+            var failed = new MergeVideo(Broken("broken.avi"), target, 1);
+            failed.Start();
+            WaitFor(() => failed.isExit || failed.isError);
+            Assert.True(failed.isError);
+            Assert.Equal("old", File.ReadAllText(target));
         }
 
         [Fact]
@@ -128,6 +158,14 @@ namespace Common.Tests
             Assert.False(job.isError, job.errStr);
             Assert.Equal("video,audio", Probe(target).Streams);
             Assert.DoesNotContain(parts, File.Exists);
+
+            // MP4 can't hold the PCM sound of a WAV, so every try writes an empty file.
+            parts = new List<string> { Make("v.mp4", Video), Make("a.wav", Audio) };
+            var failed = new MergeVideo(parts, target, true);
+            failed.Start();
+            WaitFor(() => failed.isExit || failed.isError);
+            Assert.True(failed.isError);
+            Assert.All(parts, p => Assert.True(File.Exists(p)));
         }
 
         [Fact]
