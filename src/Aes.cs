@@ -28,7 +28,6 @@ namespace Common
         /// </summary>
         /// <param name="input">明文</param>
         /// <returns>密文</returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string Encrypt_AES(string input)
         {
             var bytesToBeEncrypted = Encoding.UTF8.GetBytes(input);
@@ -58,7 +57,6 @@ namespace Common
         /// </summary>
         /// <param name="input">密文</param>
         /// <returns>明文</returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string Decrypt_AES(string input)
         {
             try
@@ -97,7 +95,6 @@ namespace Common
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static Aes()
         {
             symbol = "YOUR_AES_SALT_HERE";

@@ -13,7 +13,6 @@ namespace Common
         /// </summary>
         private readonly string fileName;
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Desktop()
         {
             fileName = "\\SHORTCUT_NAME.lnk";
@@ -22,7 +21,6 @@ namespace Common
         /// <summary>
         /// 创建快捷方式
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void CreateShortCut()
         {
             string path = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
@@ -39,7 +37,6 @@ namespace Common
         /// <summary>
         /// 删除快捷方式
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void RemoveShortCut()
         {
             string path = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Text;
 using Mode;
 using System.IO;
@@ -11,7 +10,6 @@ namespace Common {
        static List<JJDownInfo> list = new List<JJDownInfo>();
 
         public static List<JJDownInfo> DownListInfoList {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get {
                 // An empty list rereads the file on every access, so a list emptied by Del is
                 // loaded again from disk.
@@ -24,7 +22,6 @@ namespace Common {
             }
         }
         //读取方法
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Read() {
             try {
                 if (File.Exists(PublicConfig.DownInfoPath)) {
@@ -38,7 +35,6 @@ namespace Common {
         }
 
         //设置进行的方法
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Set(JJDownInfo Info) {
             // Changes made before Start is set are dropped silently, not queued.
             if (!Start) {
@@ -57,7 +53,6 @@ namespace Common {
             }
         }
         //清除方法
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Del(JJDownInfo Info) {                
             if(!Start){
                 return;
@@ -77,7 +72,6 @@ namespace Common {
             }
             
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Save() {
             // The whole list is written each time, and write errors are ignored.
             try {

@@ -8,7 +8,6 @@ namespace Common
         /// <summary>
         /// 创建弹幕库
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool DownloadXmlFile(string saveFilePath, int cid)
         {
             string text;
@@ -38,7 +37,6 @@ namespace Common
         /// <summary>
         /// 创建Ass文件
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void GetAss(string xmlPath)
         {
             try
