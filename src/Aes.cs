@@ -11,17 +11,16 @@ namespace Common
     public static class Aes
     {
         /// <summary>
-        /// 形象衡量服务器和数据库的一个变量
-        /// 具体形象衡量请自己填写
+        /// 盐值，服务器和数据库共用的一个变量
+        /// 具体盐值请自己填写
         /// </summary>
-        private static readonly string symbol;
+        private static readonly string salt;
 
         /// <summary>
-        /// api缓存变量
-        /// 其实缓存变量可以说是形象衡量的一个应用
-        /// 对应缓存变量请自己填写！
+        /// 密码，与盐值一起生成密钥和IV
+        /// 对应密码请自己填写！
         /// </summary>
-        private static readonly string state;
+        private static readonly string password;
 
         /// <summary>
         /// 加密
@@ -31,9 +30,9 @@ namespace Common
         public static string Encrypt_AES(string input)
         {
             var bytesToBeEncrypted = Encoding.UTF8.GetBytes(input);
-            var passwordBytes = Encoding.UTF8.GetBytes(symbol);
+            var saltBytes = Encoding.UTF8.GetBytes(salt);
             var aes = new AesManaged();
-            var key = new Rfc2898DeriveBytes(state, passwordBytes);
+            var key = new Rfc2898DeriveBytes(password, saltBytes);
             aes.BlockSize = aes.LegalBlockSizes[0].MaxSize;
             aes.KeySize = aes.LegalKeySizes[0].MaxSize;
             aes.Key = key.GetBytes(aes.KeySize / 8);
@@ -68,10 +67,9 @@ namespace Common
 
                 //把密文转换成字节流
                 byte[] bytesToBeDeCrypted = Convert.FromBase64String(input);
-                var passwordBytes = Encoding.UTF8.GetBytes(symbol);
-                byte[] realPassward = passwordBytes;
+                var saltBytes = Encoding.UTF8.GetBytes(salt);
                 var aes = new AesManaged();
-                var key = new Rfc2898DeriveBytes(state, realPassward);
+                var key = new Rfc2898DeriveBytes(password, saltBytes);
                 aes.BlockSize = aes.LegalBlockSizes[0].MaxSize;
                 aes.KeySize = aes.LegalKeySizes[0].MaxSize;
                 aes.Key = key.GetBytes(aes.KeySize / 8);
@@ -97,8 +95,8 @@ namespace Common
 
         static Aes()
         {
-            symbol = "YOUR_AES_SALT_HERE";
-            state = "YOUR_AES_PASSWORD_HERE";
+            salt = "YOUR_AES_SALT_HERE";
+            password = "YOUR_AES_PASSWORD_HERE";
         }
     }
 }
