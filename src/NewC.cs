@@ -142,10 +142,9 @@ namespace Common
                 if (tou == "") tou = "^";
                 if (wei == "") wei = "$";
                 shuju = "^" + shuju + "$";
-                bool boo = pd;
                 string str1 = shuju.Substring(shuju.IndexOf(tou, StringComparison.Ordinal), shuju.Length - shuju.IndexOf(tou, StringComparison.Ordinal));
                 str = str1.Substring(0, str1.IndexOf(wei, StringComparison.Ordinal) + weiyi + wei.Length);
-                if (!boo)
+                if (!pd)
                 {
                     if (tou.Length < wei.Length)
                     {
@@ -173,10 +172,9 @@ namespace Common
                 if (tou == "") tou = "^";
                 if (wei == "") wei = "$";
                 data = "^" + data + "$";
-                bool boo = pd;
                 string str1 = data.Substring(data.LastIndexOf(tou, StringComparison.Ordinal), data.Length - data.LastIndexOf(tou, StringComparison.Ordinal));
                 str = str1.Substring(0, str1.IndexOf(wei, StringComparison.Ordinal) + weiyi + wei.Length);
-                if (!boo)
+                if (!pd)
                 {
                     if (tou.Length < wei.Length)
                     {
@@ -369,11 +367,11 @@ namespace Common
                         byte[] buffer = new byte[10240];
                         if (stream != null)
                         {
-                            int i = stream.Read(buffer, 0, 10240);
+                            int i = stream.Read(buffer, 0, buffer.Length);
                             while (i > 0)
                             {
                                 fs.Write(buffer, 0, i);
-                                i = stream.Read(buffer, 0, 10240);
+                                i = stream.Read(buffer, 0, buffer.Length);
                             }
                         }
                         fs.Close();
@@ -483,8 +481,7 @@ namespace Common
             TripleDESCryptoServiceProvider des = new TripleDESCryptoServiceProvider();
             des.Key = MakeMD5(key);
             des.Mode = CipherMode.ECB;
-            TripleDESCryptoServiceProvider PSER = des;
-            return PSER.CreateEncryptor().TransformFinalBlock(original, 0, original.Length);
+            return des.CreateEncryptor().TransformFinalBlock(original, 0, original.Length);
         }
         #endregion
 
@@ -501,8 +498,7 @@ namespace Common
             TripleDESCryptoServiceProvider des = new TripleDESCryptoServiceProvider();
             des.Key = MakeMD5(key);
             des.Mode = CipherMode.ECB;
-            TripleDESCryptoServiceProvider PSER = des;
-            return PSER.CreateDecryptor().TransformFinalBlock(encrypted, 0, encrypted.Length);
+            return des.CreateDecryptor().TransformFinalBlock(encrypted, 0, encrypted.Length);
         }
         #endregion
 
@@ -644,8 +640,7 @@ namespace Common
             var filterWord = new[] { ":", "?", "\\", "|", "/", "*", "<", ">", "“", "”", "\"", "·", "~", "|", "`" };
             Name = filterWord.Aggregate(Name, (current, word) => current.Replace(word, ""));
             Name = HttpUtility.HtmlDecode(Name);
-            var tmpName = Name;
-            return tmpName;
+            return Name;
             #endregion
         }
         /// <summary>
@@ -697,11 +692,9 @@ namespace Common
             try
             {
                 Uri uri = new Uri(Url);
-                long length;
                 if (FileLengthCache.ContainsKey(uri.LocalPath))
                 {
-                    length = FileLengthCache[uri.LocalPath];
-                    return length;
+                    return FileLengthCache[uri.LocalPath];
                 }
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Url);
                 request.Referer = PublicConfig.HTTP_Header_Host;
@@ -985,8 +978,7 @@ namespace Common
         /// <param name="filePath">文件路径</param>
         public static ImageSource ChangeBitmapToImageSource(string filePath, bool delFile = true)
         {
-            Bitmap bitmap = null;
-            bitmap = Image.FromFile(filePath) as Bitmap;
+            Bitmap bitmap = Image.FromFile(filePath) as Bitmap;
             var hBitmap = bitmap.GetHbitmap();
             var wpfBitmap = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
             DeleteObject(hBitmap);
@@ -1069,10 +1061,9 @@ namespace Common
                             g.FillEllipse(brush, new Rectangle(Point.Empty, SourceSize));
                         }
                     }
-                    return (tBitmap);
+                    return tBitmap;
                 }
-                var tempbitmap = new Bitmap(ms);
-                return tempbitmap;
+                return new Bitmap(ms);
                 #endregion
 
             }
@@ -1230,7 +1221,6 @@ namespace Common
         /// <returns>Base64编码字符串</returns>
         public static string GetBase64FromImage(Bitmap bmp)
         {
-            string strbaser64;
             try
             {
                 MemoryStream ms = new MemoryStream();
@@ -1239,8 +1229,7 @@ namespace Common
                 ms.Position = 0;
                 ms.Read(arr, 0, (int)ms.Length);
                 ms.Close();
-                strbaser64 = Convert.ToBase64String(arr);
-                return strbaser64;
+                return Convert.ToBase64String(arr);
             }
             catch (Exception)
             {
