@@ -1,4 +1,3 @@
-using Common;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -40,8 +39,7 @@ namespace Common.ffmpeg
             // Any earlier backup with the same name is deleted, so only one ".bak" exists per
             // source path.
             string text = _fromFilePath + ".bak";
-            bool flag = File.Exists(text);
-            if (flag)
+            if (File.Exists(text))
             {
                 File.Delete(text);
             }

@@ -67,7 +67,6 @@ namespace Common.ffmpeg
                     throw new Exception("ffmpeg exit code " + exitCode);
                 }
 
-                tBeforeTime = 0;
                 if (getProgress(out tBeforeTime))
                 {
                     progress = 100f;
@@ -84,7 +83,7 @@ namespace Common.ffmpeg
             catch (Exception ex)
             {
                 isError = isComplete = true;
-                errStr = ex.Message.ToString();
+                errStr = ex.Message;
             }
         }
 
@@ -175,8 +174,7 @@ namespace Common.ffmpeg
             // A fixed date is prefixed so Convert.ToDateTime parses the clock text as a time of
             // day on a known day.
             str = "2018/12/12 " + str;
-            DateTime dtBegin;
-            dtBegin = Convert.ToDateTime(str);
+            DateTime dtBegin = Convert.ToDateTime(str);
             return (long)dtBegin.TimeOfDay.TotalSeconds;
         }
     }

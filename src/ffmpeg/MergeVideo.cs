@@ -221,14 +221,12 @@ namespace Common.ffmpeg
                     string s = process.StandardError.ReadLine();
                     //  提取进度
                     MatchCollection matchCollection = Regex.Matches(s.ToLower(), @"size=\s*(\d*).*time=(\d+):(\d+):(\d+)\.(\d+)");
-                    bool b1 = matchCollection.Count == 0;
-                    if(b1)
+                    if(matchCollection.Count == 0)
                     {
                         // This runs only when the line has no progress match. The failure is
                         // reported here, and it stops further progress reading and the file step.
                         matchCollection = Regex.Matches(s.ToLower(), @"failed to open file");
-                        bool b2 = matchCollection.Count > 0;
-                        if(b2)
+                        if(matchCollection.Count > 0)
                         {
                             //  访问被拒绝
                             isComplete = isError = true;
@@ -261,7 +259,7 @@ namespace Common.ffmpeg
                 {
                 }
                 //  休息一会，防止IO无法写入
-                Thread.Sleep(10 * 1);
+                Thread.Sleep(10);
             }
         }
         /// <summary>
