@@ -14,7 +14,7 @@ namespace Common
 
     {
 
-        private static readonly int[] pinYinUTF;
+        private static readonly int[] pinYinCode;
 
         private static readonly string[] pinYinString;
 
@@ -23,14 +23,14 @@ namespace Common
         private static readonly string[] KeepWordPinYin;
 
         /// <summary>
-        /// pinYinUTF holds, in 12 blocks of 33, the code of the first GB2312 level-1 character of
+        /// pinYinCode holds, in 12 blocks of 33, the code of the first GB2312 level-1 character of
         /// each syllable, and pinYinString that syllable; KeepWord lists characters beyond level 1
         /// that get a pinyin, with theirs in KeepWordPinYin. Level 1 has 397 syllables, one more
         /// than the blocks hold, so 女, the only character of "Nv", stands under "Nu".
         /// </summary>
         static PinYinConverter()
         {
-            pinYinUTF = new int[]
+            pinYinCode = new int[]
             {
                 -20319, -20317, -20304, -20295, -20292, -20283, -20265, -20257, -20242, -20230, -20051, -20036, -20032, -20026, -20002, -19990, -19986, -19982, -19976, -19805, -19786, -19775, -19774, -19763, -19756, -19751, -19746, -19741, -19739, -19728, -19725, -19715, -19540,
                 -19531, -19525, -19515, -19500, -19484, -19479, -19467, -19289, -19288, -19281, -19275, -19270, -19263, -19261, -19249, -19243, -19242, -19238, -19235, -19227, -19224, -19218, -19212, -19038, -19023, -19018, -19006, -19003, -18996, -18977, -18961, -18952, -18783,
@@ -250,7 +250,7 @@ namespace Common
 
 
 
-                        if (i1 < PinYinConverter.pinYinUTF[iStart])
+                        if (i1 < PinYinConverter.pinYinCode[iStart])
 
                         {
 
@@ -264,7 +264,7 @@ namespace Common
 
                         {
 
-                            if (PinYinConverter.pinYinUTF[iIndex] <= i1)
+                            if (PinYinConverter.pinYinCode[iIndex] <= i1)
 
                             {
 

@@ -67,7 +67,7 @@ namespace Common.ffmpeg
                     throw new Exception("ffmpeg exit code " + exitCode);
                 }
 
-                if (getProgress(out tBeforeTime))
+                if (checkOutputDuration(out tBeforeTime))
                 {
                     progress = 100f;
                     isComplete = true;
@@ -122,7 +122,7 @@ namespace Common.ffmpeg
             }
         }
 
-        private bool getProgress(out long tBeforeTime)
+        private bool checkOutputDuration(out long tBeforeTime)
         {
             // This probe runs the converter on the output file in a Process of its own, since the
             // reader thread still polls the first one, and reads its reported duration from stderr.

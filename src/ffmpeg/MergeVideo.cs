@@ -58,7 +58,7 @@ namespace Common.ffmpeg
                 // than a single clip.
                 this.inFileName = PublicConfig.TempDir + PublicConfig.Random + ".txt";
                 NewC.CheckDownloadDir(this.inFileName);
-                File.WriteAllText(this.inFileName, _GetJson(_files));
+                File.WriteAllText(this.inFileName, _GetConcatList(_files));
             }
             //  计算大小
             foreach(string item in _files)
@@ -70,7 +70,7 @@ namespace Common.ffmpeg
             // shows 50%.
             Length /= 1024;
         }
-        private string _GetJson(List<string> o)
+        private string _GetConcatList(List<string> o)
         {
             StringBuilder t = new StringBuilder();
             foreach (string item in o)
