@@ -89,14 +89,14 @@ namespace Common
                     // PublicConfig.Language before any lookup.
                     PublicConfig.Language = File.ReadAllText(PublicConfig.LanguageSaveFile, Encoding.UTF8);
                 }
-                DirectoryInfo directorys = new DirectoryInfo(PublicConfig.LanguageDir);
-                if (!directorys.Exists)
+                DirectoryInfo directory = new DirectoryInfo(PublicConfig.LanguageDir);
+                if (!directory.Exists)
                 {
-                    directorys.Create();
+                    directory.Create();
                 }
                 else
                 {
-                    FileInfo[] files = directorys.GetFiles();
+                    FileInfo[] files = directory.GetFiles();
                     foreach (var item in files)
                     {
                         // Config.json shares this folder but is not a language table.
@@ -113,13 +113,13 @@ namespace Common
                             if (dicAll.ContainsKey(key))
                             {
                                 Dictionary<string, string> dic = JsonToDictionary.JsonToObject<Dictionary<string, string>>(text);
-                                foreach (var item2 in dic.Keys)
+                                foreach (var msgKey in dic.Keys)
                                 {
                                     // Overrides only change keys already in the built-in table;
                                     // extra keys in the file are ignored.
-                                    if (dicAll[key].ContainsKey(item2))
+                                    if (dicAll[key].ContainsKey(msgKey))
                                     {
-                                        dicAll[key][item2] = dic[item2];
+                                        dicAll[key][msgKey] = dic[msgKey];
                                     }
                                 }
                             }
@@ -139,15 +139,15 @@ namespace Common
                     }
                     // Only the zh-cn table is written back, so after merging its file holds every
                     // built-in key.
-                    foreach (var item3 in dicAll.Keys)
+                    foreach (var langCode in dicAll.Keys)
                     {
-                        if (item3 == "zh-cn")
+                        if (langCode == "zh-cn")
                         {
-                            string text2 = JsonToDictionary.ObjectToJson(dicAll[item3]);
+                            string json = JsonToDictionary.ObjectToJson(dicAll[langCode]);
                             // Keeps a CRLF pair in the serialized text as an escape sequence
                             // rather than a raw line break.
-                            text2 = text2.Replace("\r\n", "\\r\\n");
-                            File.WriteAllText(PublicConfig.LanguageDir + @"\" + item3 + ".json", text2, Encoding.UTF8);
+                            json = json.Replace("\r\n", "\\r\\n");
+                            File.WriteAllText(PublicConfig.LanguageDir + @"\" + langCode + ".json", json, Encoding.UTF8);
                         }
                     }
                 }
