@@ -650,21 +650,11 @@ namespace Common
         public static string GetFilePath(double P, string Name, string PName, int Av, string Extension, string dirPath = "")
         {
             #region Exceptions
-            bool IsPName = Regex.IsMatch(PName, @"^\d+$");
-            if (IsPName)
+            if (Regex.IsMatch(PName, @"^\d+$"))
             {
                 PName = "";
             }
-            bool IsName;
-            if (Name == null)
-            {
-                IsName = false;
-            }
-            else
-            {
-                IsName = Name.Length > 50;
-            }
-            if (IsName)
+            if (Name != null && Name.Length > 50)
             {
                 Name = Name.Substring(0, 50);
             }
